@@ -49,6 +49,16 @@ public class RuleTests
             }
             Assert.Equal(new[] { 1f, 2f, 3f }, lengths.Distinct().OrderBy(length => length));
         }
+
+        // Once scoring has started, a gem now and then sits near the far end of a long block.
+        DiamondController gem = controller.diamond.GetComponent<DiamondController>();
+        StaticGeneralController.startCountingScore = true;
+        Player.Do("wait 2");
+        for (int draw = 0; draw < 1000 && !gem.diamondWrapper.active; draw++)
+            controller.RandomizeBlock(block.gameObject);
+        Assert.Equal(3, block.localScale.z);
+        Assert.Equal(block.position.x + 0.5f, gem.transform.position.x, 0.001f);
+        Assert.Equal(block.position.y + block.localScale.y / 2 + 1, gem.transform.position.y, 0.001f);
     }
 
     [Fact]
