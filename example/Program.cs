@@ -87,7 +87,10 @@ public static class Program
         {
             string line = shown.name + " " + shown.transform.position;
             if (shown.GetComponent<Collider>() != null)
-                line += " box " + Engine.Box(shown.transform).min + "-" + Engine.Box(shown.transform).max;
+            {
+                (Vector3 min, Vector3 max) = Engine.Box(shown.transform);
+                line += " box " + min + "-" + max;
+            }
             Text text = shown.GetComponent<Text>();
             if (text != null && text.text != "")
                 line += " \"" + text.text + "\"";

@@ -9,7 +9,7 @@ namespace UnityEngine.Purchasing
 
     public enum PurchaseProcessingResult { Complete }
 
-    public enum PurchaseFailureReason { ProductUnavailable, PaymentDeclined }
+    public enum PurchaseFailureReason { PaymentDeclined }
 
     public enum InitializationFailureReason { PurchasingUnavailable }
 
@@ -100,9 +100,7 @@ namespace UnityEngine.Purchasing
         public void InitiatePurchase(string productId)
         {
             Product product = products.Find(p => p.id == productId);
-            if (product == null)
-                listener.OnPurchaseFailed(null, PurchaseFailureReason.ProductUnavailable);
-            else if (approvePurchases)
+            if (approvePurchases)
                 listener.ProcessPurchase(new PurchaseEventArgs(product));
             else
                 listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
