@@ -165,7 +165,8 @@ public class AdManager : MonoBehaviour
 
     public void HandleOnInterstitialAdClosed(object sender, EventArgs args)
     {
-        // an interstitial shows only once, so a fresh one is loaded for the next call.
+        // an interstitial shows only once, so it is destroyed and a fresh one is loaded for the next call.
+        StaticGeneralController.interstitialAd.Destroy();
         RequestInterstitial();
     }   
 }

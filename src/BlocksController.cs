@@ -82,7 +82,7 @@ public class BlocksController : MonoBehaviour {
             if (StaticGeneralController.canStopJumpPowerUp && StaticGeneralController.isJumpPowerUp)
             {
                 //when jump power up is enable, verify if blocks are near to ball to be able to disable jump power up
-                for (int i = 0; i < blocks.Length - 1; i++)
+                for (int i = 0; i < blocks.Length; i++)
                 {
                     // The check point sits 25% of speed before the block, for example 2 units
                     // ahead of it at speed 8.
@@ -144,6 +144,10 @@ public class BlocksController : MonoBehaviour {
         int numberId = int.Parse(block.name[block.name.Length - 1].ToString());
         int previousBlock = numberId > 0 ? numberId - 1 : blocks.Length - 1;
 
+        // The block's old place, where a gem it carries sits.
+        float oldPositionX = blocks[numberId].transform.position.x;
+        float oldScaleZ = blocks[numberId].transform.localScale.z;
+
         // The int overload of Random.Range excludes the maximum, so length is 1, 2 or 3.
         float totalScaleZ = Random.Range(1, 4);
 
@@ -182,8 +186,8 @@ public class BlocksController : MonoBehaviour {
         //move diamond position if block position is near where diamond is.
         else if (diamond.GetComponent<DiamondController>().diamondWrapper.active)
         {
-            // A gem placed at this block's old position moves with the block.
-            if (Mathf.Approximately(diamond.transform.position.x, blocks[numberId].transform.position.x))
+            // A gem not yet taken that sits over this block's old place moves with the block.
+            if (!diamond.GetComponent<DiamondController>().collected && Mathf.Abs(diamond.transform.position.x - oldPositionX) < oldScaleZ / 2)
             {
                 diamond.GetComponent<DiamondController>().setPosition(
                     new Vector3(positionX, positionY + blocks[numberId].transform.localScale.y / 2 + 0.25f , ball.transform.position.z)

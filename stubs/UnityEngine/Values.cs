@@ -60,9 +60,9 @@ namespace UnityEngine
 
     public static class Mathf
     {
-        public static bool Approximately(float a, float b)
+        public static float Abs(float f)
         {
-            return Math.Abs(b - a) < Math.Max(1E-06f * Math.Max(Math.Abs(a), Math.Abs(b)), float.Epsilon * 8);
+            return Math.Abs(f);
         }
     }
 
